@@ -1,0 +1,95 @@
+using System;
+using System.Collections;
+using System.Xml;
+using Interfaces;
+
+namespace XMLTupleSpaceShared
+{
+  public class FlatTemplate : XMLTemplate{
+
+		public FlatTemplate() : base(){
+
+		}
+
+		//------------------------Templates---------------------
+		public FlatTemplate(FieldTemplate fieldTemplate) : base(fieldTemplate){}
+
+		public FlatTemplate(TupleTemplate tupleTemplate) : base(tupleTemplate){}
+
+		public FlatTemplate(int i) : base(i){}
+
+		public FlatTemplate(byte b) : base(b){}
+
+		public FlatTemplate(sbyte sb) : base(sb){}
+
+		public FlatTemplate(short s) : base(s){}
+
+		public FlatTemplate(long l) : base(l){}
+
+		public FlatTemplate(float f) : base(f){}
+
+		public FlatTemplate(double d) : base(d){}
+		
+		public FlatTemplate(char c) : base(c){}
+
+		public FlatTemplate(string s) : base(s){}
+
+		public FlatTemplate(XMLTemplate t) : base(t){}
+
+		public FlatTemplate(IMatchable m) : base(m){}
+
+		public FlatTemplate(IXMLMatchable m) : base(m){}
+		
+		public FlatTemplate(object o) : base(o){}
+
+		public FlatTemplate(ITuple t) : base(t){}
+
+		public FlatTemplate(IField f) : base(f){}
+		//----------------match------------
+		public override bool matches(XmlNode xmldoc){
+			bool erg;
+			erg = match(this.getXmlDocument().DocumentElement, xmldoc);
+			return erg;
+		}
+
+		public override bool match(XmlNode templatenode, XmlNode tuplenode){
+			bool result = true;
+			IEnumerator resultEnum = templatenode.ChildNodes.GetEnumerator();
+			IEnumerator tupleEnum = tuplenode.ChildNodes.GetEnumerator();
+
+			if(!this.compareCount(templatenode, tuplenode)){
+				return false;
+			}else{
+				while(tupleEnum.MoveNext() && resultEnum.MoveNext()){
+				 	if(this.elementNameMatch((XmlNode)resultEnum.Current, (XmlNode)tupleEnum.Current).Equals("Field")){
+						result = (true && result) ? true : false;
+						if(!result){
+							return false;
+						}
+					}else if(this.elementNameMatch((XmlNode)resultEnum.Current, (XmlNode)tupleEnum.Current).Equals("Tuple")){
+						result = (true && result) ? true : false;
+						if(!result){
+							return false;
+						}
+					}else if(((XmlNode)resultEnum.Current).Name.Equals("Template")){
+						result = result && tupleTemplatematch((XmlNode)tupleEnum.Current, (XmlNode)resultEnum.Current);
+						if(!result){
+							return false;
+						}
+					}else if(((XmlNode)resultEnum.Current).Name.Equals("TupleTemplate")){
+						result = result && tupleTemplatematch((XmlNode)tupleEnum.Current, (XmlNode)resultEnum.Current);
+						if(!result){
+							return false;
+						}
+					}else if(((XmlNode)resultEnum.Current).Name.Equals("FieldTemplate")){
+						result = result && fieldTemplatematch((XmlNode)tupleEnum.Current, (XmlNode)resultEnum.Current);
+						if(!result){
+							return false;
+						}
+					}
+				}
+				return result;
+			}
+		}
+	}
+}

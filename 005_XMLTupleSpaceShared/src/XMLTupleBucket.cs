@@ -1,0 +1,145 @@
+using System;
+using System.Xml;
+using System.Text;
+using System.Xml.Serialization;
+using Interfaces;
+
+namespace XMLTupleSpaceShared
+{
+	/// <summary>
+	/// XMLTupleBucket is the container or bucket class for the XML TupleSpace Implementation.
+	/// 
+	/// I had great issues returning a proper class remotely, so I did the same thing with an XMLDocument 
+	/// and used the ExtendedXmlDocument to return it.
+	/// </summary>
+	public class XMLTupleBucket : System.MarshalByRefObject, Interfaces.ITupleBucket
+	{
+		private ExtendedXmlDocument bucket;
+		        
+		/// <summary>
+		/// Counts the next tuple number; it starts at 1 because increasecount writes it before
+		/// adding one.
+		/// </summary>
+		private string bucketname = "Defaultname";
+
+		private int tuplecount = 1;
+		public XMLTupleBucket(string str) 
+		{
+			bucketname = str;
+
+			bucket = XMLTupleHelper.createRootDocumentforBucket();
+		}
+
+		public string Name
+		{
+			get {return bucketname;}
+			set {bucketname = value;}
+		}
+
+		// Add implementation
+		public void add(ITuple t)
+		{
+			// The node is created by the bucket document itself so it can be appended without
+			// importing.
+			XmlNode n = XMLTupleHelper.convertToXML(bucket, t);
+
+			((XmlNode) bucket.DocumentElement).AppendChild(n);
+
+			increasecount();
+		}
+
+		public void add(XMLTemplate t)
+		{
+			XmlNode n = XMLTupleHelper.convertToXML(bucket, t);
+
+			((XmlNode) bucket.DocumentElement).AppendChild(n);
+
+			increasecount();
+		}
+
+		// Remove implementation
+		public ITuple remove(Interfaces.ITuple t)
+		{
+			XMLTuple result = (XMLTuple) t;
+
+			// first node within the tuple is the actual tuple we want to remove
+			// all other nodes are within that tuple.
+			XmlNode toBeRemoved = ((XmlNode) result.getXmlDocument()).FirstChild;
+
+			return remove(toBeRemoved);
+		}
+
+		public ITuple remove(XmlNode n) 
+		{
+			// create a copy of the tuple we want to remove
+			XMLTuple temp = new XMLTuple();
+			// The copy is taken before removal so the returned tuple does not depend on the
+			// removed node.
+			temp.getXmlDocument().LoadXml(n.OuterXml);
+
+			// remove the actual node from the TupleSpace withing the bucket
+			try
+			{
+				((XmlNode) this.bucket.DocumentElement).RemoveChild(n);
+			}
+			catch (ArgumentException)
+			{
+				// if the node does not exist within the doc, return null.
+				return null;
+			}
+
+			decreasecount();
+
+			// return the removed node
+			return temp;
+
+		}
+
+		public ITuple remove(int i)
+		{
+
+			return null;
+		}
+
+		private void decreasecount()
+		{
+			// The attribute and the field both drop by one. After three adds the field is 4 and
+			// the attribute 3; after one remove they are 3 and 2.
+			int tc  = int.Parse(bucket.DocumentElement.GetAttribute("tuplecount"));
+			tc--;
+			bucket.DocumentElement.SetAttribute("tuplecount", tc.ToString());
+			tuplecount--;
+		}
+	
+		private void increasecount()
+		{
+			// Writes the count before adding one, so after the first add the attribute is 1 and
+			// the field 2.
+			bucket.DocumentElement.SetAttribute("tuplecount", tuplecount.ToString());
+			tuplecount++;
+		}
+
+		override public string ToString()
+		{
+			XMLPrinter to_str = new XMLPrinter();
+
+			return (to_str.printXML(this.bucket.ChildNodes));
+		}
+
+
+		public void writeToFile(string name)
+		{
+			XmlTextWriter fwriter = new XmlTextWriter(name, System.Text.Encoding.UTF8);
+
+			bucket.Save(fwriter);
+			fwriter.Flush();
+			fwriter.Close();
+		}
+
+		public ExtendedXmlDocument getTupleBucket()
+		{
+			return bucket;
+		}
+
+	}
+}
