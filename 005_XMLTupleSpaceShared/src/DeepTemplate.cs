@@ -6,6 +6,7 @@ using System.Reflection;
 
 namespace XMLTupleSpaceShared
 {
+  [Serializable]
   public class DeepTemplate : XMLTemplate{
 
 		public DeepTemplate() : base(){}

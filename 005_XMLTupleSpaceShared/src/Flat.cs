@@ -9,6 +9,7 @@ namespace XMLTupleSpaceShared
 	/// <summary>
 	/// This class just deals with comparison of filedcounts and tuplecounts.
 	/// </summary>
+	[Serializable]
 	public class FlatTypeTemplate : XMLTemplate
 	{
 		public FlatTypeTemplate()
@@ -120,6 +121,7 @@ namespace XMLTupleSpaceShared
 	/// Matches by counts first, then walks the child nodes of template and tuple in parallel and
 	/// compares them pair by pair.
 	/// </summary>
+	[Serializable]
 	public class FlatValueTemplate : XMLTemplate
 	{
 		public FlatValueTemplate()

@@ -3,6 +3,7 @@ using Interfaces;
 
 namespace XMLTupleSpaceShared
 {
+  [System.Serializable]
   public class FlatSizeTemplate : XMLTemplate{
 
 		public FlatSizeTemplate() : base(){

@@ -5,6 +5,7 @@ using Interfaces;
 
 namespace XMLTupleSpaceShared
 {
+  [Serializable]
   public class FlatTemplate : XMLTemplate{
 
 		public FlatTemplate() : base(){

@@ -6,6 +6,7 @@ using Helpers;
 
 namespace XMLTupleSpaceShared
 {
+	[Serializable]
 	public abstract class XMLTemplate : XMLTuple{
 		protected static readonly string UNEQUAL = "unequal";
 

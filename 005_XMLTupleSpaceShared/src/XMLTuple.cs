@@ -7,7 +7,7 @@ using Interfaces;
 namespace XMLTupleSpaceShared
 {
 	[Serializable]
-	public class XMLTuple : MarshalByRefObject, ITuple{
+	public class XMLTuple : ITuple{
 		private object wert;
 		protected ExtendedXmlDocument xmldoc;
 		protected XMLField field;

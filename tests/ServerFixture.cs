@@ -1,0 +1,59 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Runtime.Remoting.Channels;
+using System.Runtime.Remoting.Channels.Tcp;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// Starts the built server program the way the README does, and a client channel for this process.
+	/// </summary>
+	public class ServerFixture : IDisposable
+	{
+		public const string Url = "tcp://localhost:8080/XMLServer";
+		private readonly Process server;
+
+		public ServerFixture()
+		{
+			ChannelServices.RegisterChannel(new TcpClientChannel(), false);
+			server = Start("007_XMLTupleSpaceServer", "XMLTupleSpaceServer");
+			Assert.StartsWith("XMLTupleSpaceServer", server.StandardOutput.ReadLine());
+		}
+
+		public static Process Start(string folder, string name)
+		{
+			string root = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..");
+			ProcessStartInfo info = new ProcessStartInfo("mono", name + ".exe");
+			info.WorkingDirectory = Path.GetFullPath(Path.Combine(root, folder, "bin", "Debug"));
+			info.EnvironmentVariables["MONO_IOMAP"] = "all";
+			info.UseShellExecute = false;
+			info.RedirectStandardInput = true;
+			info.RedirectStandardOutput = true;
+			return Process.Start(info);
+		}
+
+		/// <summary>
+		/// Runs a call that blocks until a tuple is found, and fails the test when none comes.
+		/// </summary>
+		public static T Within<T>(Func<T> call)
+		{
+			Task<T> task = Task.Run(call);
+			Assert.True(task.Wait(60000), "no answer within a minute");
+			return task.Result;
+		}
+
+		public void Dispose()
+		{
+			server.Kill();
+			server.WaitForExit();
+		}
+	}
+
+	[CollectionDefinition("server")]
+	public class ServerCollection : ICollectionFixture<ServerFixture>
+	{
+	}
+}
