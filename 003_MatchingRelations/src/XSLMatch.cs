@@ -82,13 +82,13 @@ namespace MatchingRelations {
 
 		#region IXMLMatchable implementation
 		/// <summary>
-		/// The transform's result is not inspected; any output in the stream counts as a match.
+		/// Any output of the transform counts as a match; an empty result does not.
 		/// </summary>
 		public bool matches(XmlDocument o) {
 			XsltArgumentList argumentList = new XsltArgumentList();
-			MemoryStream stream = new MemoryStream();
-			xslt.Transform (o.CreateNavigator(), argumentList, stream);
-			if(stream.GetBuffer().Length < 1){
+			StringWriter writer = new StringWriter();
+			xslt.Transform (o.CreateNavigator(), argumentList, writer);
+			if(writer.ToString().Length < 1){
 				return false;
 			}
 			return true;

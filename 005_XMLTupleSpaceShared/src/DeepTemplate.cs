@@ -67,7 +67,7 @@ namespace XMLTupleSpaceShared
 						if(!result){
 							break;
 						}
-					}else if(templatenode.Name.Equals("Template")){
+					}else if(((XmlNode)templateEnum.Current).Name.Equals("Template")){
 						string type = ((XmlElement)templatenode).GetAttribute("type");
 						string typeUntilLastPt = type.Substring(0,type.LastIndexOf("."));
 					
@@ -89,13 +89,13 @@ namespace XMLTupleSpaceShared
 						if(!result){
 							break;
 						}
-					}else if(templatenode.Name.Equals("FieldTemplate")){
-						result = result && this.fieldTemplatematch((XmlNode)templateEnum.Current, (XmlNode)tupleEnum.Current);
+					}else if(((XmlNode)templateEnum.Current).Name.Equals("FieldTemplate")){
+						result = result && this.fieldTemplatematch((XmlNode)tupleEnum.Current, (XmlNode)templateEnum.Current);
 						if(!result){
 							break;
 						}
-					}else if(templatenode.Name.Equals("TupleTemplate")){
-						result = result && this.tupleTemplatematch((XmlNode)templateEnum.Current, (XmlNode)tupleEnum.Current);
+					}else if(((XmlNode)templateEnum.Current).Name.Equals("TupleTemplate")){
+						result = result && this.tupleTemplatematch((XmlNode)tupleEnum.Current, (XmlNode)templateEnum.Current);
 						if(!result){
 							break;
 						}

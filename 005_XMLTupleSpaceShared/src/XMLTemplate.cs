@@ -232,10 +232,11 @@ namespace XMLTupleSpaceShared
 					return type1;
 				}
 			}
-			if(type1.Equals("IMatchable")){
+			// An IXMLMatchable reads only a field that holds an XML document, an IMatchable only the others.
+			if(type1.Equals("IMatchable") && !type2.Equals("XmlDocument")){
 				return "IMatchable";
 			}
-			if(type1.Equals("IXMLMatchable")){
+			if(type1.Equals("IXMLMatchable") && type2.Equals("XmlDocument")){
 				return "IXMLMatchable";
 			}
 			return UNEQUAL;
