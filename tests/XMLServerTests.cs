@@ -1,7 +1,11 @@
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using Interfaces;
 using Xunit;
 using XMLTupleSpaceShared;
 
-namespace XMLTupleSpace.Tests
+namespace Tests
 {
 	public class XMLServerTests
 	{
@@ -16,6 +20,37 @@ namespace XMLTupleSpace.Tests
 			server.destroyTupleSpace("a");
 			Assert.Null(server.connectTSpace("a"));
 			Assert.NotNull(server.createTSpace("a"));
+		}
+
+		[Fact]
+		public void ConcurrentTakesLoseNoTuple()
+		{
+			XMLServer server = new XMLServer();
+			server.createTSpace("ts");
+			Task<int> a = Task.Run(() => PutAndTake(server, "a", "b"));
+			Task<int> b = Task.Run(() => PutAndTake(server, "b", "a"));
+			Assert.Equal(3000, a.Result);
+			Assert.Equal(3000, b.Result);
+		}
+
+		/// <summary>
+		/// Puts its own tuple and takes the other's, round after round; counts the rounds that got one.
+		/// </summary>
+		private static int PutAndTake(XMLServer server, string own, string other)
+		{
+			XMLTemplate template = new DeepTemplate((ITuple)new XMLTuple(other));
+			DateTime deadline = DateTime.Now.AddMinutes(1);
+			int rounds = 0;
+			for (; rounds < 3000; rounds++)
+			{
+				server.addToTs("ts", new XMLTuple(own));
+				ITuple taken;
+				while ((taken = server.syncRemove("ts", template)) == null && DateTime.Now < deadline)
+					Thread.Yield();
+				if (taken == null)
+					break;
+			}
+			return rounds;
 		}
 	}
 }

@@ -195,10 +195,7 @@ namespace XMLTupleSpaceShared
 			return null;
 		}
 
-		/// <summary>
-		/// Unlike the other operations this overload is not synchronized, though calls through the
-		/// tuple overload hold the lock.
-		/// </summary>
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		public ITuple syncRemove(string tsName, XMLTemplate t)
 		{
 			IEnumerator tmp = tuplespaces.GetEnumerator();
