@@ -1,5 +1,8 @@
+using System;
 using System.Diagnostics;
+using Helpers;
 using Xunit;
+using XMLTupleSpaceShared;
 
 namespace Tests
 {
@@ -33,6 +36,18 @@ namespace Tests
 					takes++;
 			}
 			return takes;
+		}
+
+		[Fact]
+		public void UrlOfAHandedOutSpaceReachesThatSpace()
+		{
+			XMLServer server = (XMLServer)Activator.GetObject(typeof(XMLServer), ServerFixture.Url);
+			server.createTSpace("docs");
+			XMLTupleSpace handle = server.connectTSpace("docs");
+			string url = RemotingIDHelper.GetURLForObject(handle);
+			XMLTupleSpace again = (XMLTupleSpace)Activator.GetObject(typeof(XMLTupleSpace), url);
+			handle.output(new XMLTuple("doc"));
+			Assert.NotNull(ServerFixture.Within(() => again.read(new DeepTemplate("doc"))));
 		}
 	}
 }

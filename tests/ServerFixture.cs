@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Diagnostics;
 using System.IO;
 using System.Runtime.Remoting.Channels;
@@ -18,7 +19,9 @@ namespace Tests
 
 		public ServerFixture()
 		{
-			ChannelServices.RegisterChannel(new TcpClientChannel(), false);
+			// Like the clients' channel: a tuple's fields are handed to the server by reference.
+			Hashtable channel = new Hashtable { { "port", 0 }, { "bindTo", "127.0.0.1" }, { "machineName", "localhost" } };
+			ChannelServices.RegisterChannel(new TcpChannel(channel, null, null), false);
 			server = Start("007_XMLTupleSpaceServer", "XMLTupleSpaceServer");
 			Assert.StartsWith("XMLTupleSpaceServer", server.StandardOutput.ReadLine());
 		}

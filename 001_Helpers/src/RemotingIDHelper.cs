@@ -23,7 +23,7 @@ namespace Helpers
 						ChannelDataStore store = chData as ChannelDataStore;
 
 						if (store != null)
-							return (store.ChannelUris[0] + objReference.URI);
+							return (store.ChannelUris[0].TrimEnd('/') + "/" + objReference.URI.TrimStart('/'));
 					}
 				}
 				else
