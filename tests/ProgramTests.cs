@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using Helpers;
+using Interfaces;
 using Xunit;
 using XMLTupleSpaceShared;
 
@@ -48,6 +49,26 @@ namespace Tests
 			XMLTupleSpace again = (XMLTupleSpace)Activator.GetObject(typeof(XMLTupleSpace), url);
 			handle.output(new XMLTuple("doc"));
 			Assert.NotNull(ServerFixture.Within(() => again.read(new DeepTemplate("doc"))));
+		}
+
+		[Fact]
+		public void SpaceBuiltFromTheServerUrlPutsReadsAndTakes()
+		{
+			XMLServer server = (XMLServer)Activator.GetObject(typeof(XMLServer), ServerFixture.Url);
+			server.createTSpace("rw");
+			XMLTupleSpace space = new XMLTupleSpace("rw", ServerFixture.Url);
+			space.output(new XMLTuple(1));
+			space.output(new XMLTuple("two"));
+			Assert.Equal("1", Text(ServerFixture.Within(() => space.read(new DeepTemplate(1)))));
+			Assert.Equal("1", Text(ServerFixture.Within(() => space.input(new DeepTemplate(1)))));
+			Assert.Equal("two", Text(ServerFixture.Within(() => space.input(new XMLTuple("two")))));
+			Assert.Null(server.syncReadFromTS("rw", new DeepTemplate(1)));
+			Assert.Null(server.syncReadFromTS("rw", new DeepTemplate("two")));
+		}
+
+		private static string Text(ITuple tuple)
+		{
+			return ((XMLTuple)tuple).getXmlDocument().DocumentElement.InnerText;
 		}
 	}
 }

@@ -26,11 +26,15 @@ namespace Tests
 			Assert.StartsWith("XMLTupleSpaceServer", server.StandardOutput.ReadLine());
 		}
 
+		/// <summary>
+		/// The checkout's root, three levels above tests/bin/Debug.
+		/// </summary>
+		public static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", ".."));
+
 		public static Process Start(string folder, string name)
 		{
-			string root = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..");
 			ProcessStartInfo info = new ProcessStartInfo("mono", name + ".exe");
-			info.WorkingDirectory = Path.GetFullPath(Path.Combine(root, folder, "bin", "Debug"));
+			info.WorkingDirectory = Path.Combine(Root, folder, "bin", "Debug");
 			info.EnvironmentVariables["MONO_IOMAP"] = "all";
 			info.UseShellExecute = false;
 			info.RedirectStandardInput = true;

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
 using Interfaces;
@@ -17,6 +18,13 @@ namespace Tests
 			Assert.Null(server.createTSpace("a"));
 			Assert.NotNull(server.connectTSpace("a"));
 			Assert.Null(server.connectTSpace("unknown"));
+			server.addToTs("a", new XMLTuple("kept"));
+			StringWriter dump = new StringWriter();
+			TextWriter console = Console.Out;
+			Console.SetOut(dump);
+			server.toString("a");
+			Console.SetOut(console);
+			Assert.Contains("value = kept", dump.ToString());
 			server.destroyTupleSpace("a");
 			Assert.Null(server.connectTSpace("a"));
 			Assert.NotNull(server.createTSpace("a"));
