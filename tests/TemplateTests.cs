@@ -48,6 +48,9 @@ namespace Tests
 			XMLTemplate nested = new DeepTemplate(new FieldTemplate());
 			nested.add(new DeepTemplate("hello"));
 			Assert.Equal("4hello", Read(nested));
+			XMLTemplate anyPair = new DeepTemplate(new FieldTemplate());
+			anyPair.add(new TupleTemplate());
+			Assert.Equal("4hello", Read(anyPair));
 			XMLTemplate other = new DeepTemplate(new FieldTemplate());
 			other.add(new DeepTemplate("bye"));
 			Assert.Null(Read(other));
