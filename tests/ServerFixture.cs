@@ -10,7 +10,7 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// Starts the built server program the way the README does, and a client channel for this process.
+	/// Starts the built server program the way the README does, and a tcp channel for this process.
 	/// </summary>
 	public class ServerFixture : IDisposable
 	{
