@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Xml;
 using Helpers;
 using Xunit;
@@ -28,6 +29,8 @@ namespace Tests
 			Assert.Equal(7L, Datatypes.castToObject("System.Int64", "7"));
 			XmlNode soap = XMLTupleHelper.buildSoapNode(new ExtendedXmlDocument(), new Version(1, 2));
 			Assert.Equal(new Version(1, 2), Datatypes.castToObject(soap));
+			XmlNode uri = XMLTupleHelper.buildSoapNode(new ExtendedXmlDocument(), new Uri("http://localhost/"));
+			Assert.Throws<SerializationException>(() => Datatypes.castToObject(uri));
 		}
 	}
 }

@@ -3,6 +3,7 @@ using System.Runtime.Serialization.Formatters.Soap;
 using System.Xml;
 using System.Xml.Serialization;
 using System.IO;
+using System.Runtime.Serialization;
 
 namespace Helpers
 {
@@ -59,14 +60,16 @@ namespace Helpers
 
 		public static object castToObject(XmlNode n)
 		{
-			string val = n.InnerXml;
 			string type = ((XmlElement)n).GetAttribute("type");
+			// The System types above are stored as text, every other type as XML.
+			string val = type.StartsWith("System.") ? n.InnerText : n.InnerXml;
 			return castToObject( type, val );
 		}
 		
 		public static object deserializeObject(string s)
 		{
 			SoapFormatter sf = new SoapFormatter(); 
+			sf.Binder = new PlainTypeBinder();
 			
 			MemoryStream ms = new MemoryStream(); 
 			StreamWriter writer = new StreamWriter(ms); 
@@ -77,6 +80,20 @@ namespace Helpers
 
 			Object o = sf.Deserialize(ms);
 			return o;
+		}
+
+		/// <summary>
+		/// Lets the SoapFormatter build only types that are filled field by field: a type with its own
+		/// deserialization code (ISerializable, among them delegates and remote references) is refused.
+		/// </summary>
+		private class PlainTypeBinder : SerializationBinder
+		{
+			public override Type BindToType(string assemblyName, string typeName)
+			{
+				Type t = Type.GetType(typeName + ", " + assemblyName, true);
+				if( typeof(ISerializable).IsAssignableFrom(t) ) { throw new SerializationException("Type not allowed: " + t); }
+				return t;
+			}
 		}
 
 		public static bool isXMLTuple(object obj)

@@ -11,7 +11,10 @@ namespace Helpers
 		public TupleSpaceConfiguraton(string xmlFile)
 		{
 			xmldoc = new XmlDocument();
-			xmldoc.Load(new XmlTextReader(xmlFile) { XmlResolver = null });
+			using( XmlTextReader reader = new XmlTextReader(xmlFile) { XmlResolver = null } )
+			{
+				xmldoc.Load(reader);
+			}
 			
 			XmlNode node = xmldoc.SelectSingleNode("//wellknown/@url");
 

@@ -191,7 +191,7 @@ namespace XMLTupleSpaceShared
 				if(node.Name.Equals("Field")){
 					Console.WriteLine("Feld gefunden: " + node.Name);
 					type = ((XmlElement)node).GetAttribute("type");
-					f = new XMLField(node.InnerXml);
+					f = new XMLField(type.StartsWith("System.") ? node.InnerText : node.InnerXml);
 					f.Type = type;
 					list.Add(f);
 				}
@@ -230,7 +230,7 @@ namespace XMLTupleSpaceShared
 				}else if(node.Name.Equals("Field")){
 					Console.WriteLine("Feld gefunden: " + node.Name);
 					type = ((XmlElement)node).GetAttribute("type");
-					f = new XMLField(node.InnerXml);
+					f = new XMLField(type.StartsWith("System.") ? node.InnerText : node.InnerXml);
 					f.Type = type;
 					list.Add(f);
 				}
