@@ -27,6 +27,7 @@ namespace MatchingRelations {
 				XmlResolver resolver = new XmlUrlResolver();
 				Console.Out.WriteLine("URL or file");
 				xslt.Load(xmlReader);
+				xmlReader.Close();
 			}
 			else if ( isStyleSheet(stylesheet) ){
 				
