@@ -1,3 +1,4 @@
+using System.Xml;
 using Interfaces;
 using MatchingRelations;
 using Xunit;
@@ -21,8 +22,13 @@ namespace Tests
 
 		private static XMLTuple Pair(int i, string s)
 		{
+			return Pair(i, new XMLTuple(s));
+		}
+
+		private static XMLTuple Pair(int i, XMLTuple inner)
+		{
 			XMLTuple t = new XMLTuple(i);
-			t.add(new XMLTuple(s));
+			t.add(inner);
 			return t;
 		}
 
@@ -54,6 +60,25 @@ namespace Tests
 			XMLTemplate other = new DeepTemplate(new FieldTemplate());
 			other.add(new DeepTemplate("bye"));
 			Assert.Null(Read(other));
+			XMLTemplate unknown = new DeepTemplate(new FieldTemplate());
+			unknown.add(new DeepTemplate("hello"));
+			((XmlElement)unknown.getXmlDocument().DocumentElement.LastChild).SetAttribute("type", "XMLTupleSpaceShared.NoSuchTemplate");
+			Assert.False(Matches(unknown, Pair(4, "hello")));
+		}
+
+		[Fact]
+		public void NestedTemplatesMatchTheirOwnTupleByTheirOwnKind()
+		{
+			XMLTemplate inTuple = new DeepTemplate(4);
+			inTuple.add(new XMLTuple((ITuple)new DeepTemplate(7)));
+			Assert.True(Matches(inTuple, Pair(4, new XMLTuple((ITuple)new XMLTuple(7)))));
+			Assert.False(Matches(inTuple, Pair(4, new XMLTuple((ITuple)new XMLTuple(8)))));
+			XMLTemplate withFlat = new DeepTemplate(new FieldTemplate());
+			withFlat.add(new FlatTemplate(9));
+			Assert.True(Matches(withFlat, Pair(4, "hello")));
+			XMLTuple twoFields = new XMLTuple(5);
+			twoFields.add((IField)new XMLField(6));
+			Assert.False(Matches(withFlat, Pair(4, twoFields)));
 		}
 
 		[Fact]

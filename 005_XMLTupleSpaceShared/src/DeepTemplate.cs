@@ -68,14 +68,14 @@ namespace XMLTupleSpaceShared
 							break;
 						}
 					}else if(((XmlNode)templateEnum.Current).Name.Equals("Template")){
-						string type = ((XmlElement)templatenode).GetAttribute("type");
+						string type = ((XmlElement)templateEnum.Current).GetAttribute("type");
 						string typeUntilLastPt = type.Substring(0,type.LastIndexOf("."));
 					
 						try{
 							checkTemplateType(typeUntilLastPt, type);
 							object obj = AppDomain.CurrentDomain.CreateInstanceAndUnwrap(typeUntilLastPt, type, true, BindingFlags.Default, null, null, null, null, null);
 							if(!this.GetType().Equals(obj.GetType())){
-								result = result && (((XMLTemplate)obj).match(templatenode,tuplenode));
+								result = result && (((XMLTemplate)obj).match((XmlNode)templateEnum.Current, (XmlNode)tupleEnum.Current));
 							}else{
 								result = result && deepmatch((XmlNode)templateEnum.Current, (XmlNode)tupleEnum.Current);
 							
@@ -85,6 +85,7 @@ namespace XMLTupleSpaceShared
 							}
 						}catch(System.TypeLoadException e){
 							System.Console.WriteLine(e.StackTrace);
+							result = false;
 						}
 						if(!result){
 							break;
@@ -127,13 +128,13 @@ namespace XMLTupleSpaceShared
 					if(!compareCount(fst,snd)){
 						return false;
 					}
-					string type = ((XmlElement)fst).GetAttribute("type");
+					string type = ((XmlElement)templateEnum.Current).GetAttribute("type");
 					string typeUntilLastPt = type.Substring(0,type.LastIndexOf("."));
 					try{
 						checkTemplateType(typeUntilLastPt, type);
 						object obj = AppDomain.CurrentDomain.CreateInstanceAndUnwrap(typeUntilLastPt, type, true, BindingFlags.Default, null, null, null, null, null);
 						if(!this.GetType().Equals(obj.GetType())){
-							result = result && (((XMLTemplate)obj).match(fst,snd));
+							result = result && (((XMLTemplate)obj).match((XmlNode)templateEnum.Current, (XmlNode)tupleEnum.Current));
 						}else{
 							result = result && deepmatch((XmlNode)templateEnum.Current, (XmlNode)tupleEnum.Current);
 							if(!result){
@@ -142,6 +143,7 @@ namespace XMLTupleSpaceShared
 						}
 					}catch(System.TypeLoadException e){
 					System.Console.WriteLine(e.StackTrace);
+					result = false;
 					}
 					if(!result){return false;}
 				}

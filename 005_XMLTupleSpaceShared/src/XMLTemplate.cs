@@ -321,15 +321,14 @@ namespace XMLTupleSpaceShared
 				string nameMatch = elementNameMatch(tupletNode, resultNode);
 				string valueMatchResult = valueMatch(tupletNode, resultNode);
 				if (!nameMatch.Equals(UNEQUAL)&&!valueMatchResult.Equals(UNEQUAL)) {
-					if(tupletNode.ChildNodes.Count == 0){
-						return true;
+					if(tupletNode.ChildNodes.Count != 0 && !soapMatch(tupletNode, resultNode)){
+						return false;
 					}
-					return soapMatch(tupletNode, resultNode);
 				}else{
 					return false;
 				}
 			}
-			return false;
+			return true;
 		}
 
 	}
