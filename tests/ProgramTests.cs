@@ -64,6 +64,7 @@ namespace Tests
 			Assert.Equal("two", Text(ServerFixture.Within(() => space.input(new XMLTuple("two")))));
 			Assert.Null(server.syncReadFromTS("rw", new DeepTemplate(1)));
 			Assert.Null(server.syncReadFromTS("rw", new DeepTemplate("two")));
+			Assert.ThrowsAny<Exception>(() => new XMLTupleSpace("rw", "tcp://localhost:1/XMLServer").output(new XMLTuple(1)));
 		}
 
 		private static string Text(ITuple tuple)

@@ -30,6 +30,10 @@ namespace Tests
 			Assert.Equal(3, tuple.getFields().Count);
 			Assert.Single(tuple.getTuples());
 			Assert.Contains("value = hello", tuple.ToString());
+			XMLTuple imported = new XMLTuple();
+			imported.importXMLTuple(tuple.getXmlDocument().DocumentElement.FirstChild);
+			Assert.Equal("4", imported.getXmlDocument().DocumentElement.InnerText);
+			Assert.Throws<NullReferenceException>(() => new XMLTuple((object)null));
 
 			string file = Path.GetTempFileName();
 			tuple.writeToFile(file);

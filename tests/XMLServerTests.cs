@@ -28,6 +28,11 @@ namespace Tests
 			server.destroyTupleSpace("a");
 			Assert.Null(server.connectTSpace("a"));
 			Assert.NotNull(server.createTSpace("a"));
+			XMLTupleBucket bucket = new XMLTupleBucket("b");
+			XMLTuple tuple = new XMLTuple("kept");
+			bucket.add(tuple);
+			Assert.Equal("kept", ((XMLTuple)bucket.remove(tuple)).getXmlDocument().DocumentElement.InnerText);
+			Assert.Null(bucket.remove(tuple));
 		}
 
 		[Fact]

@@ -81,6 +81,7 @@ namespace XMLTupleSpaceShared
 				add(wert);
 			}catch(Exception e){
 				Console.WriteLine("Exception on creation of XMLTuple : " + e.Message);
+				throw;
 			}
 		}
 
@@ -127,9 +128,8 @@ namespace XMLTupleSpaceShared
 		}
 
 		public void importXMLTuple(XmlNode node){
-			ExtendedXmlDocument doc = new ExtendedXmlDocument();
-			XmlNode imported = doc.ImportNode(node, true);
-			doc.DocumentElement.AppendChild(imported);
+			XmlNode imported = xmldoc.ImportNode(node, true);
+			xmldoc.DocumentElement.AppendChild(imported);
 		}
 
 		public IEnumerator getList(){

@@ -62,11 +62,17 @@ namespace XMLTupleSpaceShared
 		{
 			XMLTuple result = (XMLTuple) t;
 
-			// first node within the tuple is the actual tuple we want to remove
-			// all other nodes are within that tuple.
-			XmlNode toBeRemoved = ((XmlNode) result.getXmlDocument()).FirstChild;
-
-			return remove(toBeRemoved);
+			// the bucket holds its own copy of the tuple: the first node with the
+			// same XML is the one we want to remove.
+			string xml = XMLTupleHelper.convertToXML(bucket, result).OuterXml;
+			foreach (XmlNode toBeRemoved in bucket.DocumentElement.ChildNodes)
+			{
+				if (toBeRemoved.OuterXml.Equals(xml))
+				{
+					return remove(toBeRemoved);
+				}
+			}
+			return null;
 		}
 
 		public ITuple remove(XmlNode n) 

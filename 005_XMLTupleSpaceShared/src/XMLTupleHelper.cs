@@ -235,7 +235,7 @@ namespace XMLTupleSpaceShared
 				// On failure an Error element holding the message and type name is returned in
 				// place of a Field, so callers receive no exception.
 				XmlNode n = xmldoc.CreateElement("Error");
-				n.InnerXml = e.Message + " ________ " + obj.GetType().ToString();
+				n.InnerText = e.Message + " ________ " + obj.GetType().ToString();
 				return n;
 			}
 		}

@@ -43,12 +43,12 @@ namespace XMLTupleSpaceShared
 		{
 			try
 			{
-				// Any failure here is swallowed, so the caller cannot tell whether the tuple was
-				// stored.
 				tsServer.addToTs(myName,t);
 			}
 			catch(Exception)
 			{
+				// A failure reaches the caller, who then knows the tuple was not stored.
+				throw;
 			}
 		}
 
