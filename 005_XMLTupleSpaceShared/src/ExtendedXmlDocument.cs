@@ -14,9 +14,12 @@ namespace XMLTupleSpaceShared{
 
 		public void writeToFile(string name){
 			XmlTextWriter xmlWriter = new XmlTextWriter(name, System.Text.Encoding.UTF8);
-			this.Save(xmlWriter);
-			xmlWriter.Flush();
-			xmlWriter.Close();
+			try{
+				this.Save(xmlWriter);
+				xmlWriter.Flush();
+			}finally{
+				xmlWriter.Close();
+			}
 		}
 		#region ISerializable Members
 		public ExtendedXmlDocument(SerializationInfo info, StreamingContext ctxt) : base(){

@@ -143,9 +143,12 @@ namespace XMLTupleSpaceShared
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public void writeToFile(string name){
 			XmlTextWriter xmlWriter = new XmlTextWriter(name, System.Text.Encoding.UTF8);
-			xmldoc.Save(xmlWriter);
-			xmlWriter.Flush();
-			xmlWriter.Close();
+			try{
+				xmldoc.Save(xmlWriter);
+				xmlWriter.Flush();
+			}finally{
+				xmlWriter.Close();
+			}
 		}
 
 		public override string ToString(){

@@ -137,9 +137,15 @@ namespace XMLTupleSpaceShared
 		{
 			XmlTextWriter fwriter = new XmlTextWriter(name, System.Text.Encoding.UTF8);
 
-			bucket.Save(fwriter);
-			fwriter.Flush();
-			fwriter.Close();
+			try
+			{
+				bucket.Save(fwriter);
+				fwriter.Flush();
+			}
+			finally
+			{
+				fwriter.Close();
+			}
 		}
 
 		public ExtendedXmlDocument getTupleBucket()
