@@ -69,7 +69,7 @@ namespace Helpers
 		public static object deserializeObject(string s)
 		{
 			SoapFormatter sf = new SoapFormatter(); 
-			sf.Binder = new PlainTypeBinder();
+			sf.SurrogateSelector = new PlainTypeSelector();
 			
 			MemoryStream ms = new MemoryStream(); 
 			StreamWriter writer = new StreamWriter(ms); 
@@ -83,16 +83,15 @@ namespace Helpers
 		}
 
 		/// <summary>
-		/// Lets the SoapFormatter build only types that are filled field by field: a type with its own
-		/// deserialization code (ISerializable, among them delegates and remote references) is refused.
+		/// Is asked for every type the SoapFormatter builds, and refuses a type with its own
+		/// deserialization code (ISerializable, among them delegates and remote references).
 		/// </summary>
-		private class PlainTypeBinder : SerializationBinder
+		private class PlainTypeSelector : SurrogateSelector
 		{
-			public override Type BindToType(string assemblyName, string typeName)
+			public override ISerializationSurrogate GetSurrogate(Type type, StreamingContext context, out ISurrogateSelector selector)
 			{
-				Type t = Type.GetType(typeName + ", " + assemblyName, true);
-				if( typeof(ISerializable).IsAssignableFrom(t) ) { throw new SerializationException("Type not allowed: " + t); }
-				return t;
+				if( typeof(ISerializable).IsAssignableFrom(type) ) { throw new SerializationException("Type not allowed: " + type); }
+				return base.GetSurrogate(type, context, out selector);
 			}
 		}
 
