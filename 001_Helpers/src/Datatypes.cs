@@ -61,9 +61,15 @@ namespace Helpers
 		public static object castToObject(XmlNode n)
 		{
 			string type = ((XmlElement)n).GetAttribute("type");
-			// The System types above are stored as text, every other type as XML.
-			string val = type.StartsWith("System.") ? n.InnerText : n.InnerXml;
-			return castToObject( type, val );
+			return castToObject( type, storedValue(n) );
+		}
+
+		/// <summary>
+		/// The value a field node holds: the System types above are stored as text, every other type as XML.
+		/// </summary>
+		public static string storedValue(XmlNode n)
+		{
+			return ((XmlElement)n).GetAttribute("type").StartsWith("System.") ? n.InnerText : n.InnerXml;
 		}
 		
 		public static object deserializeObject(string s)

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Runtime.CompilerServices;
 using System.Xml;
 using Interfaces;
+using Helpers;
 
 namespace XMLTupleSpaceShared
 {
@@ -194,7 +195,7 @@ namespace XMLTupleSpaceShared
 				if(node.Name.Equals("Field")){
 					Console.WriteLine("Feld gefunden: " + node.Name);
 					type = ((XmlElement)node).GetAttribute("type");
-					f = new XMLField(type.StartsWith("System.") ? node.InnerText : node.InnerXml);
+					f = new XMLField(Datatypes.storedValue(node));
 					f.Type = type;
 					list.Add(f);
 				}
@@ -233,7 +234,7 @@ namespace XMLTupleSpaceShared
 				}else if(node.Name.Equals("Field")){
 					Console.WriteLine("Feld gefunden: " + node.Name);
 					type = ((XmlElement)node).GetAttribute("type");
-					f = new XMLField(type.StartsWith("System.") ? node.InnerText : node.InnerXml);
+					f = new XMLField(Datatypes.storedValue(node));
 					f.Type = type;
 					list.Add(f);
 				}
