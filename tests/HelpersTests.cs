@@ -13,7 +13,7 @@ namespace Tests
 		[Fact]
 		public void ConfigurationReadsTheServerUrlOfAClientConfig()
 		{
-			TupleSpaceConfiguraton config = new TupleSpaceConfiguraton(Path.Combine(ServerFixture.Root, "002_FirstClient", "FirstClient.exe.config"));
+			TupleSpaceConfiguraton config = new TupleSpaceConfiguraton(Path.Combine(ServerFixture.Root, "FirstClient", "FirstClient.exe.config"));
 			Assert.Equal("localhost", config.getServerName());
 			Assert.Equal(8080, config.getServerPort());
 			Assert.Equal("/XMLServer", config.getEndPoint());

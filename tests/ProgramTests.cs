@@ -13,8 +13,8 @@ namespace Tests
 		[Fact]
 		public void BothClientsTakeEachOthersTuplesThroughTheServer()
 		{
-			Process first = ServerFixture.Start("002_FirstClient", "FirstClient");
-			Process second = ServerFixture.Start("004_SecondClient", "SecondClient");
+			Process first = ServerFixture.Start("FirstClient", "FirstClient");
+			Process second = ServerFixture.Start("SecondClient", "SecondClient");
 			try
 			{
 				Assert.Equal(2, ServerFixture.Within(() => TakesSeen(first)));

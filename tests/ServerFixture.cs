@@ -22,7 +22,7 @@ namespace Tests
 			// Like the clients' channel: a tuple's fields are handed to the server by reference.
 			Hashtable channel = new Hashtable { { "port", 0 }, { "bindTo", "127.0.0.1" }, { "machineName", "localhost" } };
 			ChannelServices.RegisterChannel(new TcpChannel(channel, null, null), false);
-			server = Start("007_XMLTupleSpaceServer", "XMLTupleSpaceServer");
+			server = Start("XMLTupleSpaceServer", "XMLTupleSpaceServer");
 			Assert.StartsWith("XMLTupleSpaceServer", server.StandardOutput.ReadLine());
 		}
 
