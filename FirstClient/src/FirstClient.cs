@@ -17,8 +17,8 @@ namespace FirstClient
             // This path is resolved against the working directory and must name the same file as
             // the one read above, so the settings and the URI agree.
             RemotingConfiguration.Configure(@"..\..\FirstClient.exe.config");
-            XMLServer server = (XMLTupleSpaceShared.XMLServer)Activator.GetObject(typeof(XMLTupleSpaceShared.XMLServer), configuration.getUri().ToString());
-            XMLTupleSpaceShared.XMLTupleSpace t = server.createTSpace("myTuplespace");
+            XMLServer server = (XMLServer)Activator.GetObject(typeof(XMLServer), configuration.getUri().ToString());
+            XMLTupleSpace t = server.createTSpace("myTuplespace");
             // A null result from createTSpace is taken to mean the space could not be created
             // under this name, so the client joins the existing space of the same name instead.
             if (t == null) {
@@ -29,17 +29,15 @@ namespace FirstClient
             ITuple t1 = new XMLTuple(4);
             t1.add(new XMLTuple("hello"));
             
-            TupleTemplate tmp;
             XMLTemplate template = new DeepTemplate(new FieldTemplate());
             template.add(new DeepTemplate(3.4));
             
-            Random rand = new Random();
             // This loop never ends.
             while(true){
                 // send tuples and templates to the server
                 t.output(t1);
                 Console.WriteLine("tuple out");
-                ITuple t2 = t.input(template);
+                t.input(template);
                 Console.WriteLine("template in");
             }
         }

@@ -18,26 +18,26 @@ namespace SecondClient
             TupleSpaceConfiguraton config = new TupleSpaceConfiguraton("..\\..\\SecondClient.exe.config");
             RemotingConfiguration.Configure("..\\..\\SecondClient.exe.config");
 
-            XMLServer xmlserver = (XMLServer)RemotingServices.Connect(typeof(XMLServer), config.getUri().ToString()); ;
+            XMLServer xmlserver = (XMLServer)RemotingServices.Connect(typeof(XMLServer), config.getUri().ToString());
 
-            XMLTupleSpace TSAlphabet = xmlserver.createTSpace("myTuplespace");
+            XMLTupleSpace tupleSpace = xmlserver.createTSpace("myTuplespace");
             // createTSpace returns null when the space already exists, so this falls back to
             // joining it; both clients can start in either order.
-            if (TSAlphabet == null)
-                TSAlphabet = xmlserver.connectTSpace("myTuplespace");
+            if (tupleSpace == null)
+                tupleSpace = xmlserver.connectTSpace("myTuplespace");
 
             Console.WriteLine("SecondClient : TupleSpace aquired, performing actions");
             
-            ITuple alphabet = new XMLTuple(4);
-            alphabet.add(new XMLTuple(3.4));
+            ITuple tuple = new XMLTuple(4);
+            tuple.add(new XMLTuple(3.4));
             XMLTemplate template = new DeepTemplate(new FieldTemplate());
             template.add(new DeepTemplate(new SimpleStringMatch("*lo")));
             // Loops forever; each pass writes one tuple, then takes one matching tuple back.
             while (true)
             {
-                TSAlphabet.output(alphabet);
+                tupleSpace.output(tuple);
                 Console.WriteLine("tuple out");
-                ITuple buffer = TSAlphabet.input(template);
+                tupleSpace.input(template);
                 Console.WriteLine("template in");
 
             }
