@@ -84,8 +84,7 @@ namespace Helpers
 			ms.Flush(); 
 			ms.Position = 0;
 
-			Object o = sf.Deserialize(ms);
-			return o;
+			return sf.Deserialize(ms);
 		}
 
 		/// <summary>

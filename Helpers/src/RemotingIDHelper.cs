@@ -28,8 +28,7 @@ namespace Helpers
 				}
 				else
 				{
-					String objectUri = RemotingServices.GetObjectUri(obj);
-					return objectUri;
+					return RemotingServices.GetObjectUri(obj);
 				}
 
 			}

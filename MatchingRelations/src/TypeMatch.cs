@@ -20,8 +20,7 @@ namespace MatchingRelations {
 			Type typ = o.GetType();
 			// Compares against the full type name, e.g. "System.Int32", so a short name like
 			// "Int32" never matches.
-			bool result = typ.ToString().Equals(this.type);
-			return result;
+			return typ.ToString().Equals(this.type);
 		}
 		#endregion
 	}

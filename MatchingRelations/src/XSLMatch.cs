@@ -24,7 +24,6 @@ namespace MatchingRelations {
 			if ( isFile(stylesheet) || isURL(stylesheet) ){
 				XmlTextReader xmlReader = new XmlTextReader(stylesheet);
 				xmlReader.XmlResolver = null;
-				XmlResolver resolver = new XmlUrlResolver();
 				Console.Out.WriteLine("URL or file");
 				xslt.Load(xmlReader);
 				xmlReader.Close();
