@@ -48,9 +48,7 @@ namespace XMLTupleSpaceShared
 		public DeepTemplate(IField f) : base(f){}
 		//--------------------------match---------------------------
 		public override bool matches(XmlNode xmldoc){
-			bool erg;
-			erg = match(this.getXmlDocument().DocumentElement, xmldoc);
-			return erg;
+			return match(this.getXmlDocument().DocumentElement, xmldoc);
 		}
 
 		public override bool match(XmlNode templatenode, XmlNode tuplenode){

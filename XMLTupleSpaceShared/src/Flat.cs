@@ -60,7 +60,7 @@ namespace XMLTupleSpaceShared
 		{
 		}
 
-		public FlatTypeTemplate(XMLTemplate t) : base((Interfaces.ITuple) t)
+		public FlatTypeTemplate(XMLTemplate t) : base(t)
 		{
 		}
 
@@ -172,7 +172,7 @@ namespace XMLTupleSpaceShared
 		{
 		}
 
-		public FlatValueTemplate(XMLTemplate t) : base((Interfaces.ITuple) t)
+		public FlatValueTemplate(XMLTemplate t) : base(t)
 		{
 		}
 
@@ -214,8 +214,8 @@ namespace XMLTupleSpaceShared
 			 * 1. Compare gettuplecount and getfieldcount of the XMLTuple and the XMLTemplate
 			 * 2. if 1 succeeds, the child nodes of both are compared one by one.
 			 */
-			IEnumerator tmpEnum = templatenode.ChildNodes.GetEnumerator();
-			IEnumerator tupEnum = tuplenode.ChildNodes.GetEnumerator();
+			IEnumerator templateEnum = templatenode.ChildNodes.GetEnumerator();
+			IEnumerator tupleEnum = tuplenode.ChildNodes.GetEnumerator();
 
 			// simple gettuplecount vs. gettuplecount and getfieldcount and getfieldcount match
 			// before matching the individual nodes.
@@ -223,15 +223,15 @@ namespace XMLTupleSpaceShared
 			{
 				// The loop stops at the shorter child list, so extra children on either side are
 				// never compared.
-				while (tupEnum.MoveNext() && tmpEnum.MoveNext() )
+				while (tupleEnum.MoveNext() && templateEnum.MoveNext() )
 				{
 					// The kind of comparison is chosen by the element name that elementNameMatch
 					// returns for the pair.
-					String names = elementNameMatch( ((XmlNode) tmpEnum.Current), ((XmlNode) tupEnum.Current) );
+					String names = elementNameMatch( ((XmlNode) templateEnum.Current), ((XmlNode) tupleEnum.Current) );
 
 					if(names.Equals("Field"))
 					{
-						result = result && matchFields( ((XmlNode) tmpEnum.Current), ((XmlNode) tupEnum.Current) );
+						result = result && matchFields( ((XmlNode) templateEnum.Current), ((XmlNode) tupleEnum.Current) );
 						if(result == false)
 							break;
 					} // end if
@@ -244,25 +244,25 @@ namespace XMLTupleSpaceShared
 							break;
 					} //end if
 
-					else if( ((XmlNode) tmpEnum.Current).Name.Equals("Template") )
+					else if( ((XmlNode) templateEnum.Current).Name.Equals("Template") )
 					{
 						// Template children are tested by the template node's name rather than by
 						// the shared name, and the tuple node is passed first.
-						result = result && tupleTemplatematch(((XmlNode) tupEnum.Current), ((XmlNode) tmpEnum.Current) );
+						result = result && tupleTemplatematch(((XmlNode) tupleEnum.Current), ((XmlNode) templateEnum.Current) );
 						if(result == false)
 							break;
 					} // end if
 
-					else if( ((XmlNode) tmpEnum.Current).Name.Equals("TupleTemplate") )
+					else if( ((XmlNode) templateEnum.Current).Name.Equals("TupleTemplate") )
 					{
-						result = result && tupleTemplatematch(((XmlNode) tupEnum.Current), ((XmlNode) tmpEnum.Current) );
+						result = result && tupleTemplatematch(((XmlNode) tupleEnum.Current), ((XmlNode) templateEnum.Current) );
 						if(result == false)
 							break;
 					} // end if
 
-					else if( ((XmlNode) tmpEnum.Current).Name.Equals("FieldTemplate") )
+					else if( ((XmlNode) templateEnum.Current).Name.Equals("FieldTemplate") )
 					{
-						result = result && fieldTemplatematch(((XmlNode) tupEnum.Current), ((XmlNode) tmpEnum.Current) );
+						result = result && fieldTemplatematch(((XmlNode) tupleEnum.Current), ((XmlNode) templateEnum.Current) );
 						if(result == false)
 							break;
 					} // end if

@@ -46,9 +46,7 @@ namespace XMLTupleSpaceShared
 		public FlatSizeTemplate(IField f) : base(f){}
 
 		public override bool matches(XmlNode xmldoc){
-			bool erg;
-			erg = match(this.getXmlDocument().DocumentElement, xmldoc);
-			return erg;
+			return match(this.getXmlDocument().DocumentElement, xmldoc);
 		}
 
 		public override bool match(XmlNode templatenode, XmlNode tuplenode){

@@ -48,42 +48,40 @@ namespace XMLTupleSpaceShared
 		public FlatTemplate(IField f) : base(f){}
 		//----------------match------------
 		public override bool matches(XmlNode xmldoc){
-			bool erg;
-			erg = match(this.getXmlDocument().DocumentElement, xmldoc);
-			return erg;
+			return match(this.getXmlDocument().DocumentElement, xmldoc);
 		}
 
 		public override bool match(XmlNode templatenode, XmlNode tuplenode){
 			bool result = true;
-			IEnumerator resultEnum = templatenode.ChildNodes.GetEnumerator();
+			IEnumerator templateEnum = templatenode.ChildNodes.GetEnumerator();
 			IEnumerator tupleEnum = tuplenode.ChildNodes.GetEnumerator();
 
 			if(!this.compareCount(templatenode, tuplenode)){
 				return false;
 			}else{
-				while(tupleEnum.MoveNext() && resultEnum.MoveNext()){
-				 	if(this.elementNameMatch((XmlNode)resultEnum.Current, (XmlNode)tupleEnum.Current).Equals("Field")){
+				while(tupleEnum.MoveNext() && templateEnum.MoveNext()){
+				 	if(this.elementNameMatch((XmlNode)templateEnum.Current, (XmlNode)tupleEnum.Current).Equals("Field")){
 						result = (true && result) ? true : false;
 						if(!result){
 							return false;
 						}
-					}else if(this.elementNameMatch((XmlNode)resultEnum.Current, (XmlNode)tupleEnum.Current).Equals("Tuple")){
+					}else if(this.elementNameMatch((XmlNode)templateEnum.Current, (XmlNode)tupleEnum.Current).Equals("Tuple")){
 						result = (true && result) ? true : false;
 						if(!result){
 							return false;
 						}
-					}else if(((XmlNode)resultEnum.Current).Name.Equals("Template")){
-						result = result && tupleTemplatematch((XmlNode)tupleEnum.Current, (XmlNode)resultEnum.Current);
+					}else if(((XmlNode)templateEnum.Current).Name.Equals("Template")){
+						result = result && tupleTemplatematch((XmlNode)tupleEnum.Current, (XmlNode)templateEnum.Current);
 						if(!result){
 							return false;
 						}
-					}else if(((XmlNode)resultEnum.Current).Name.Equals("TupleTemplate")){
-						result = result && tupleTemplatematch((XmlNode)tupleEnum.Current, (XmlNode)resultEnum.Current);
+					}else if(((XmlNode)templateEnum.Current).Name.Equals("TupleTemplate")){
+						result = result && tupleTemplatematch((XmlNode)tupleEnum.Current, (XmlNode)templateEnum.Current);
 						if(!result){
 							return false;
 						}
-					}else if(((XmlNode)resultEnum.Current).Name.Equals("FieldTemplate")){
-						result = result && fieldTemplatematch((XmlNode)tupleEnum.Current, (XmlNode)resultEnum.Current);
+					}else if(((XmlNode)templateEnum.Current).Name.Equals("FieldTemplate")){
+						result = result && fieldTemplatematch((XmlNode)tupleEnum.Current, (XmlNode)templateEnum.Current);
 						if(!result){
 							return false;
 						}

@@ -72,7 +72,7 @@ namespace XMLTupleSpaceShared
 
 			try
 			{
-				xr = new XmlTextReader(src as string);  
+				xr = new XmlTextReader(src);  
 
 				xr.WhitespaceHandling = WhitespaceHandling.Significant;
 

@@ -158,8 +158,7 @@ namespace XMLTupleSpaceShared
 			IXMLMatchable template = (IXMLMatchable)Datatypes.castToObject(templateNode);
 			XmlDocument doc = new XmlDocument();
 			doc.LoadXml(tupleNode.InnerXml);
-			bool b = template.matches(doc);
-			return b;
+			return template.matches(doc);
 		}
 
 		/// <summary>
@@ -169,9 +168,7 @@ namespace XMLTupleSpaceShared
 		/// </summary>
 		protected bool matchOnIMatchable(XmlNode templateNode, XmlNode tupleNode){
 			IMatchable template = (IMatchable)Datatypes.castToObject(templateNode);
-			object o = (object)Datatypes.castToObject(tupleNode);
-			bool b = template.matches(o);
-			return b;
+			return template.matches(Datatypes.castToObject(tupleNode));
 		}
 
 		///compareCount vergleicht die field- und tuplecounts zweier XML-Tupel miteinander auf strikte
@@ -273,16 +270,14 @@ namespace XMLTupleSpaceShared
 		/// repräsentieren.
 		/// </summary>
 		protected int gettuplecount(XmlNode node){
-			int tuplecount = int.Parse(((XmlElement)node).GetAttribute("tuplecount"));
-			return tuplecount;
+			return int.Parse(((XmlElement)node).GetAttribute("tuplecount"));
 		}
 
 		/// <summary>
 		/// getfieldcount liest den fieldcount aus einem Node aus.
 		/// </summary>
 		protected int getfieldcount(XmlNode node){
-			int fieldcount = int.Parse(((XmlElement)node).GetAttribute("fieldcount"));
-			return fieldcount;
+			return int.Parse(((XmlElement)node).GetAttribute("fieldcount"));
 		}
 
 		/// <summary>
@@ -312,16 +307,16 @@ namespace XMLTupleSpaceShared
 			if(fst.ChildNodes.Count != snd.ChildNodes.Count){
 				return false;
 			}
-			IEnumerator resultEnum = fst.ChildNodes.GetEnumerator();
+			IEnumerator templateEnum = fst.ChildNodes.GetEnumerator();
 			IEnumerator tupleEnum = snd.ChildNodes.GetEnumerator();
-			while(resultEnum.MoveNext() && tupleEnum.MoveNext()){
-				XmlNode tupletNode = (XmlNode)resultEnum.Current;
-				XmlNode resultNode = (XmlNode)tupleEnum.Current;
+			while(templateEnum.MoveNext() && tupleEnum.MoveNext()){
+				XmlNode templateNode = (XmlNode)templateEnum.Current;
+				XmlNode tupleNode = (XmlNode)tupleEnum.Current;
 
-				string nameMatch = elementNameMatch(tupletNode, resultNode);
-				string valueMatchResult = valueMatch(tupletNode, resultNode);
+				string nameMatch = elementNameMatch(templateNode, tupleNode);
+				string valueMatchResult = valueMatch(templateNode, tupleNode);
 				if (!nameMatch.Equals(UNEQUAL)&&!valueMatchResult.Equals(UNEQUAL)) {
-					if(tupletNode.ChildNodes.Count != 0 && !soapMatch(tupletNode, resultNode)){
+					if(templateNode.ChildNodes.Count != 0 && !soapMatch(templateNode, tupleNode)){
 						return false;
 					}
 				}else{

@@ -13,8 +13,7 @@ namespace XMLTupleSpaceShared
 		
 		public static XmlNode addToDocument(ExtendedXmlDocument xmldoc, ITuple t)
 		{
-			XmlNode n = XMLTupleHelper.convertToXML(xmldoc, t);
-			return n;
+			return XMLTupleHelper.convertToXML(xmldoc, t);
 		
 		}
 
