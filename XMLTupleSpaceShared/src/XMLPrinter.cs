@@ -20,9 +20,7 @@ namespace XMLTupleSpaceShared
 		/// <returns></returns>
 		public String printXML(XmlNodeList nodelist)
 		{
-			string strNodeInformation = GetChildNodes(nodelist, 0);
-
-			return strNodeInformation;
+			return GetChildNodes(nodelist, 0);
 		}
 
 		/// <summary>
@@ -33,9 +31,7 @@ namespace XMLTupleSpaceShared
 		/// <returns></returns>
 		public String printXML(XmlNodeList nodelist, int i)
 		{
-			string strNodeInformation = GetChildNodes(nodelist, i);
-
-			return strNodeInformation;
+			return GetChildNodes(nodelist, i);
 		}
 
 		//Recursive subroutine which gets child nodes
@@ -97,47 +93,47 @@ namespace XMLTupleSpaceShared
 		//Node types subroutine
 		string GetNodeType(XmlNodeType intType)
 		{
-			// The cases follow the numeric order of XmlNodeType; values outside 0 to 18 give
-			// "UNKNOWN".
-			switch (Convert.ToInt32(intType))
+			// The cases follow the numeric order of XmlNodeType; 18 has no name there, and values
+			// outside 0 to 18 give "UNKNOWN".
+			switch (intType)
 			{
-				case 0:
+				case XmlNodeType.None:
 					return "NONE";
-				case 1:
+				case XmlNodeType.Element:
 					return "ELEMENT";
-				case 2:
+				case XmlNodeType.Attribute:
 					return "ATTRIBUTE";
-				case 3:
+				case XmlNodeType.Text:
 					return "TEXT";
-				case 4:
+				case XmlNodeType.CDATA:
 					return "CDATA SECTION";
-				case 5:
+				case XmlNodeType.EntityReference:
 					return "ENTITY REFERENCE";
-				case 6:
+				case XmlNodeType.Entity:
 					return "ENTITY";
-				case 7:
+				case XmlNodeType.ProcessingInstruction:
 					return "PROCESSING INSTRUCTION";
-				case 8:
+				case XmlNodeType.Comment:
 					return "COMMENT";
-				case 9:
+				case XmlNodeType.Document:
 					return "DOCUMENT";
-				case 10:
+				case XmlNodeType.DocumentType:
 					return "DOCUMENT TYPE";
-				case 11:
+				case XmlNodeType.DocumentFragment:
 					return "DOCUMENT FRAGMENT";
-				case 12:
+				case XmlNodeType.Notation:
 					return "NOTATION";
-				case 13:
+				case XmlNodeType.Whitespace:
 					return "WHITESPACE";
-				case 14:
+				case XmlNodeType.SignificantWhitespace:
 					return "SIGNIFICANT WHITESPACE";
-				case 15:
+				case XmlNodeType.EndElement:
 					return "END ELEMENT";
-				case 16:
+				case XmlNodeType.EndEntity:
 					return "END ENTITY";
-				case 17:
+				case XmlNodeType.XmlDeclaration:
 					return "Xml DECLARATION";
-				case 18:
+				case (XmlNodeType) 18:
 					return "NODE (ALL)";
 			}
 			return "UNKNOWN";

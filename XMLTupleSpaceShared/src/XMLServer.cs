@@ -23,15 +23,15 @@ namespace XMLTupleSpaceShared
 		// This is for debugging purposes only.
 		public void toString(string tbucket)
 		{
-			IEnumerator tmp = tuplespaces.GetEnumerator();
+			IEnumerator enumerate = tuplespaces.GetEnumerator();
 
-			while (tmp.MoveNext()) 
+			while (enumerate.MoveNext()) 
 			{
-				XMLTupleBucket xtmp = (XMLTupleBucket)tmp.Current;
+				XMLTupleBucket bucket = (XMLTupleBucket)enumerate.Current;
 
-				if (xtmp.Name.Equals(tbucket))
+				if (bucket.Name.Equals(tbucket))
 				{
-					Console.WriteLine("Server contains : " + xtmp.ToString() );
+					Console.WriteLine("Server contains : " + bucket.ToString() );
 				}
 			}
 		}
@@ -92,17 +92,17 @@ namespace XMLTupleSpaceShared
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public void destroyTupleSpace(string tsName)
 		{
-			IEnumerator tmp = tuplespaces.GetEnumerator();
+			IEnumerator enumerate = tuplespaces.GetEnumerator();
 
-			while (tmp.MoveNext())
+			while (enumerate.MoveNext())
 			{
-				XMLTupleBucket xtmp = (XMLTupleBucket) tmp.Current;
+				XMLTupleBucket bucket = (XMLTupleBucket) enumerate.Current;
 
-				if (xtmp.Name.Equals(tsName))
+				if (bucket.Name.Equals(tsName))
 				{
 					// Breaking straight after Remove is required, because changing the list would
 					// invalidate the enumerator.
-					tuplespaces.Remove(xtmp);
+					tuplespaces.Remove(bucket);
 					break;
 				}
 			}
@@ -111,16 +111,16 @@ namespace XMLTupleSpaceShared
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public void addToTs(string tsName, ITuple t)
 		{
-			IEnumerator tmp = tuplespaces.GetEnumerator();
+			IEnumerator enumerate = tuplespaces.GetEnumerator();
 			
-			while (tmp.MoveNext())
+			while (enumerate.MoveNext())
 			{
-				XMLTupleBucket xtmp = (XMLTupleBucket) tmp.Current;
+				XMLTupleBucket bucket = (XMLTupleBucket) enumerate.Current;
 
-				if (xtmp.Name.Equals(tsName))
+				if (bucket.Name.Equals(tsName))
 				{
 					// Every bucket with this name receives the tuple.
-					xtmp.add(t);
+					bucket.add(t);
 				}
 			}
 		}
@@ -128,15 +128,15 @@ namespace XMLTupleSpaceShared
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public void addToTs(string tsName, XMLTemplate t)
 		{
-			IEnumerator tmp = tuplespaces.GetEnumerator();
+			IEnumerator enumerate = tuplespaces.GetEnumerator();
 			
-			while (tmp.MoveNext())
+			while (enumerate.MoveNext())
 			{
-				XMLTupleBucket xtmp = (XMLTupleBucket) tmp.Current;
+				XMLTupleBucket bucket = (XMLTupleBucket) enumerate.Current;
 
-				if (xtmp.Name.Equals(tsName))
+				if (bucket.Name.Equals(tsName))
 				{
-					xtmp.add(t);
+					bucket.add(t);
 				}
 			}
 		}
@@ -162,17 +162,17 @@ namespace XMLTupleSpaceShared
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public ITuple syncReadFromTS(string tsName, XMLTemplate t)
 		{
-			IEnumerator tmp = tuplespaces.GetEnumerator();
+			IEnumerator enumerate = tuplespaces.GetEnumerator();
 
-			while (tmp.MoveNext())
+			while (enumerate.MoveNext())
 			{
-				XMLTupleBucket xtmp = (XMLTupleBucket) tmp.Current;
+				XMLTupleBucket bucket = (XMLTupleBucket) enumerate.Current;
 
-				if (xtmp.Name.Equals(tsName))
+				if (bucket.Name.Equals(tsName))
 				{
 					// The count filter only narrows the candidates; matches then decides, and the
 					// first match in document order wins.
-					XmlNodeList nodes = XMLTupleHandler.findTuples(xtmp.getTupleBucket(), t);
+					XmlNodeList nodes = XMLTupleHandler.findTuples(bucket.getTupleBucket(), t);
 
 					foreach (XmlNode node in nodes)
 					{
@@ -186,7 +186,7 @@ namespace XMLTupleSpaceShared
 							// the bucket.
 							temp.getXmlDocument().LoadXml(node.OuterXml);
 
-							return temp as ITuple;
+							return temp;
 						}
 					}
 					return null;
@@ -198,21 +198,21 @@ namespace XMLTupleSpaceShared
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public ITuple syncRemove(string tsName, XMLTemplate t)
 		{
-			IEnumerator tmp = tuplespaces.GetEnumerator();
+			IEnumerator enumerate = tuplespaces.GetEnumerator();
 
-			while (tmp.MoveNext())
+			while (enumerate.MoveNext())
 			{
-				XMLTupleBucket xtmp = (XMLTupleBucket) tmp.Current;
+				XMLTupleBucket bucket = (XMLTupleBucket) enumerate.Current;
 
-				if (xtmp.Name.Equals(tsName))
+				if (bucket.Name.Equals(tsName))
 				{
-					XmlNodeList nodes = XMLTupleHandler.findTuples(xtmp.getTupleBucket(), t);
+					XmlNodeList nodes = XMLTupleHandler.findTuples(bucket.getTupleBucket(), t);
 
 					foreach (XmlNode node in nodes)
 					{
 						if (t.matches(node))
 						{
-							ITuple result = xtmp.remove(node);
+							ITuple result = bucket.remove(node);
 							return result;
 						}
 					}

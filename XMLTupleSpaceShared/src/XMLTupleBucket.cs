@@ -16,12 +16,12 @@ namespace XMLTupleSpaceShared
 	{
 		private ExtendedXmlDocument bucket;
 		        
+		private string bucketname = "Defaultname";
+
 		/// <summary>
 		/// Counts the next tuple number; it starts at 1 because increasecount writes it before
 		/// adding one.
 		/// </summary>
-		private string bucketname = "Defaultname";
-
 		private int tuplecount = 1;
 		public XMLTupleBucket(string str) 
 		{
@@ -43,7 +43,7 @@ namespace XMLTupleSpaceShared
 			// importing.
 			XmlNode n = XMLTupleHelper.convertToXML(bucket, t);
 
-			((XmlNode) bucket.DocumentElement).AppendChild(n);
+			bucket.DocumentElement.AppendChild(n);
 
 			increasecount();
 		}
@@ -52,7 +52,7 @@ namespace XMLTupleSpaceShared
 		{
 			XmlNode n = XMLTupleHelper.convertToXML(bucket, t);
 
-			((XmlNode) bucket.DocumentElement).AppendChild(n);
+			bucket.DocumentElement.AppendChild(n);
 
 			increasecount();
 		}
@@ -60,11 +60,9 @@ namespace XMLTupleSpaceShared
 		// Remove implementation
 		public ITuple remove(Interfaces.ITuple t)
 		{
-			XMLTuple result = (XMLTuple) t;
-
 			// the bucket holds its own copy of the tuple: the first node with the
 			// same XML is the one we want to remove.
-			string xml = XMLTupleHelper.convertToXML(bucket, result).OuterXml;
+			string xml = XMLTupleHelper.convertToXML(bucket, t).OuterXml;
 			foreach (XmlNode toBeRemoved in bucket.DocumentElement.ChildNodes)
 			{
 				if (toBeRemoved.OuterXml.Equals(xml))
@@ -86,7 +84,7 @@ namespace XMLTupleSpaceShared
 			// remove the actual node from the TupleSpace withing the bucket
 			try
 			{
-				((XmlNode) this.bucket.DocumentElement).RemoveChild(n);
+				this.bucket.DocumentElement.RemoveChild(n);
 			}
 			catch (ArgumentException)
 			{
@@ -127,9 +125,9 @@ namespace XMLTupleSpaceShared
 
 		override public string ToString()
 		{
-			XMLPrinter to_str = new XMLPrinter();
+			XMLPrinter printer = new XMLPrinter();
 
-			return (to_str.printXML(this.bucket.ChildNodes));
+			return printer.printXML(this.bucket.ChildNodes);
 		}
 
 

@@ -176,14 +176,12 @@ namespace XMLTupleSpaceShared
 
 		public static Object getFieldType(XmlNode node)
 		{
-			Object result = ((XmlElement) node).GetAttribute("type");
-			return result;
+			return ((XmlElement) node).GetAttribute("type");
 		}
 
 		public static Object getFieldvalue(XmlNode node)
 		{
-			Object result = node.InnerText;
-			return result;
+			return node.InnerText;
 		}
 		
 		/// <summary>
@@ -293,12 +291,11 @@ namespace XMLTupleSpaceShared
 
 		public static XmlNode stripXMLTuple(XMLTemplate tuple, ExtendedXmlDocument xmldoc)
 		{
-			XMLTemplate result = (XMLTemplate) tuple;
-			ExtendedXmlDocument temp = result.getXmlDocument();
+			ExtendedXmlDocument temp = tuple.getXmlDocument();
 
 			XmlNode n = xmldoc.CreateElement("Template");
 
-			((XmlElement) n).SetAttribute("type", result.GetType().ToString() );
+			((XmlElement) n).SetAttribute("type", tuple.GetType().ToString() );
 			((XmlElement) n).SetAttribute("tuplecount", temp.DocumentElement.GetAttribute("tuplecount"));
 			((XmlElement) n).SetAttribute("fieldcount", temp.DocumentElement.GetAttribute("fieldcount"));
 

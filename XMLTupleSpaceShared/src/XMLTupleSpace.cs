@@ -41,15 +41,8 @@ namespace XMLTupleSpaceShared
 		//Adds a tuple to the tuple space
 		public void output(ITuple t)
 		{
-			try
-			{
-				tsServer.addToTs(myName,t);
-			}
-			catch(Exception)
-			{
-				// A failure reaches the caller, who then knows the tuple was not stored.
-				throw;
-			}
+			// A failure reaches the caller, who then knows the tuple was not stored.
+			tsServer.addToTs(myName,t);
 		}
 
 		//Complies with Linda Semantics
@@ -57,8 +50,7 @@ namespace XMLTupleSpaceShared
 		public ITuple input(ITuple t)
 		{
 			//create a deep template from the supplied tuple 
-			ITuple template = input((XMLTemplate) new DeepTemplate(t));
-			return template;
+			return input(new DeepTemplate(t));
 		}
 
 
