@@ -143,13 +143,7 @@ namespace XMLTupleSpaceShared
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public void writeToFile(string name){
-			XmlTextWriter xmlWriter = new XmlTextWriter(name, System.Text.Encoding.UTF8);
-			try{
-				xmldoc.Save(xmlWriter);
-				xmlWriter.Flush();
-			}finally{
-				xmlWriter.Close();
-			}
+			xmldoc.writeToFile(name);
 		}
 
 		public override string ToString(){

@@ -133,17 +133,7 @@ namespace XMLTupleSpaceShared
 
 		public void writeToFile(string name)
 		{
-			XmlTextWriter fwriter = new XmlTextWriter(name, System.Text.Encoding.UTF8);
-
-			try
-			{
-				bucket.Save(fwriter);
-				fwriter.Flush();
-			}
-			finally
-			{
-				fwriter.Close();
-			}
+			bucket.writeToFile(name);
 		}
 
 		public ExtendedXmlDocument getTupleBucket()
