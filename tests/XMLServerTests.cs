@@ -8,6 +8,7 @@ using XMLTupleSpaceShared;
 
 namespace Tests
 {
+	[Collection("server")]
 	public class XMLServerTests
 	{
 		[Fact]
@@ -33,6 +34,20 @@ namespace Tests
 			bucket.add(tuple);
 			Assert.Equal("kept", ((XMLTuple)bucket.remove(tuple)).getXmlDocument().DocumentElement.InnerText);
 			Assert.Null(bucket.remove(tuple));
+		}
+
+		[Fact]
+		public void ClientsCreatingOneNameAtOnceOverTheChannelGetOneSpace()
+		{
+			XMLServer server = (XMLServer)Activator.GetObject(typeof(XMLServer), ServerFixture.Url);
+			for (int round = 0; round < 20; round++)
+			{
+				string name = "together" + round;
+				Task<XMLTupleSpace>[] creates = new Task<XMLTupleSpace>[4];
+				for (int i = 0; i < creates.Length; i++)
+					creates[i] = Task.Run(() => server.createTSpace(name));
+				Assert.Single(creates, create => ServerFixture.Within(() => create.Result) != null);
+			}
 		}
 
 		[Fact]

@@ -47,15 +47,20 @@ namespace XMLTupleSpaceShared
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public XMLTupleSpace createTSpace(string tsName)
 		{
-			if (!exists(tsName))
+			// Under Mono a call over the channel does not take the attribute's lock, so the check
+			// and the add take it here.
+			lock (this)
 			{
-				tuplespaces.Add(new XMLTupleBucket(tsName));
+				if (!exists(tsName))
+				{
+					tuplespaces.Add(new XMLTupleBucket(tsName));
 
-				XMLTupleSpace xtuplespace = new XMLTupleSpace(tsName, this);
+					XMLTupleSpace xtuplespace = new XMLTupleSpace(tsName, this);
 
-				return xtuplespace;
+					return xtuplespace;
+				}
+				return null;
 			}
-			return null;
 		}
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
